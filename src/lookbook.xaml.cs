@@ -39,8 +39,15 @@ namespace lookbookdotnu
                 return;
             }
 
-            // XElement.Parse throws on text that is not well-formed XML.
-            XElement doc1 = XElement.Parse(e.Result);
+            // XElement.Parse throws on text that is not well-formed XML, such as an HTML error
+            // page; that error is shown the same way and the list stays as it was.
+            XElement doc1;
+            try {
+                doc1 = XElement.Parse(e.Result);
+            } catch (System.Xml.XmlException ex) {
+                MessageBox.Show(ex.Message);
+                return;
+            }
 
             // Walks channel/item as laid out in RSS 2.0. Each item must carry title, pubDate,
             // description and link, because Element returns null for a missing child and reading
@@ -63,7 +70,13 @@ namespace lookbookdotnu
                 return;
             }
 
-            XElement doc1 = XElement.Parse(e.Result);
+            XElement doc1;
+            try {
+                doc1 = XElement.Parse(e.Result);
+            } catch (System.Xml.XmlException ex) {
+                MessageBox.Show(ex.Message);
+                return;
+            }
 
             // Same shape as the twitter handler, but every item here also needs an imageSrc child.
             var query = from item in doc1.Descendants("channel").Descendants("item")
@@ -82,7 +95,13 @@ namespace lookbookdotnu
                 return;
             }
 
-            XElement doc1 = XElement.Parse(e.Result);
+            XElement doc1;
+            try {
+                doc1 = XElement.Parse(e.Result);
+            } catch (System.Xml.XmlException ex) {
+                MessageBox.Show(ex.Message);
+                return;
+            }
 
             // Same rules as the guys handler: title, link, pubDate and imageSrc are all required.
             var query = from item in doc1.Descendants("channel").Descendants("item")
@@ -101,7 +120,13 @@ namespace lookbookdotnu
                 return;
             }
 
-            XElement doc1 = XElement.Parse(e.Result);
+            XElement doc1;
+            try {
+                doc1 = XElement.Parse(e.Result);
+            } catch (System.Xml.XmlException ex) {
+                MessageBox.Show(ex.Message);
+                return;
+            }
 
             // Same rules as the guys handler: title, link, pubDate and imageSrc are all required.
             var query = from item in doc1.Descendants("channel").Descendants("item")
@@ -121,9 +146,11 @@ namespace lookbookdotnu
 
         private void Mainfeedlst_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             // SelectionChanged also fires when the selection is cleared. SelectedValue is then
-            // null and nothing opens.
+            // null and nothing opens. The row's selection is cleared here, so that tapping it
+            // again opens it again.
             MainFeedff pp = ((MainFeedff)Mainfeedlst.SelectedValue);
             if (pp == null) return;
+            Mainfeedlst.SelectedIndex = -1;
             
             // Opens the link in the phone's browser, which takes the user out of the app.
             WebBrowserTask webTask = new WebBrowserTask();
@@ -136,6 +163,7 @@ namespace lookbookdotnu
         private void Girlslst_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             girlsfeed pp = ((girlsfeed)Girlslst.SelectedValue);
             if (pp == null) return;
+            Girlslst.SelectedIndex = -1;
 
             WebBrowserTask webTask = new WebBrowserTask();
             webTask.URL = pp.linkte.ToString();
@@ -145,6 +173,7 @@ namespace lookbookdotnu
         private void Guyslst_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             guysfeed1 pp = ((guysfeed1)Guyslst.SelectedValue);
             if (pp == null) return;
+            Guyslst.SelectedIndex = -1;
 
             WebBrowserTask webTask = new WebBrowserTask();
             webTask.URL = pp.linkte_guy.ToString();
@@ -154,6 +183,7 @@ namespace lookbookdotnu
         private void twtlst_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             twitterrss pp = ((twitterrss)twtlst.SelectedValue);
             if (pp == null) return;
+            twtlst.SelectedIndex = -1;
 
             WebBrowserTask webTask = new WebBrowserTask();
             webTask.URL = pp.twlink.ToString();

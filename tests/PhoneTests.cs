@@ -80,6 +80,19 @@ public class PhoneTests : IClassFixture<FeedServerFixture>
         Assert.Equal(4, Printed("message").Length);
         Assert.All(Printed("message"), m => Assert.Contains("Connection refused", m));
         Assert.Equal(before, phone.Screen());
+        // The lists kept their rows, and the tapped one opens again.
+        phone.Tap("Mainfeedlst", 0);
+        Assert.Equal(2, Printed("browser").Length);
+        // A body that is not XML, such as a sign-in page, shows its parse error too.
+        var signIn = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
+        signIn.MapFallback(() => "<html><body>Sign in<br></body></html>");
+        signIn.StartAsync().Wait();
+        WebRequest.DefaultWebProxy = new WebProxy(signIn.Urls.Single());
+        phone.Back();
+        signIn.StopAsync().Wait();
+        Assert.Equal(8, Printed("message").Length);
+        Assert.True(phone.Running);
+        Assert.Equal(before, phone.Screen());
     }
 
     [Fact]
@@ -114,7 +127,7 @@ public class PhoneTests : IClassFixture<FeedServerFixture>
         Assert.NotSame(rows, list.ItemsSource);
         Assert.Null(list.SelectedValue);
         Assert.Single(Printed("browser"));
-        // The reload cleared the selection, so the same row opens again.
+        // The selection is clear, so the same row opens again.
         phone.Tap("Girlslst", 1);
         Assert.Equal(2, Printed("browser").Length);
         phone.Back();

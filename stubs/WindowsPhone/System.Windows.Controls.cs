@@ -26,6 +26,7 @@ namespace System.Windows.Controls
 
         public DataTemplate ItemTemplate { get; set; }
         public object SelectedValue { get; private set; }
+        public int SelectedIndex { set => Select(value < 0 ? null : Items[value]); }
         public event SelectionChangedEventHandler SelectionChanged;
 
         // Enumerated once, when set, as Silverlight's ListBox does; a new source clears the selection.
