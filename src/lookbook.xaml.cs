@@ -148,45 +148,45 @@ namespace lookbookdotnu
             // SelectionChanged also fires when the selection is cleared. SelectedValue is then
             // null and nothing opens. The row's selection is cleared here, so that tapping it
             // again opens it again.
-            MainFeedff pp = ((MainFeedff)Mainfeedlst.SelectedValue);
+            MainFeedff pp = (MainFeedff)Mainfeedlst.SelectedValue;
             if (pp == null) return;
             Mainfeedlst.SelectedIndex = -1;
             
             // Opens the link in the phone's browser, which takes the user out of the app.
             WebBrowserTask webTask = new WebBrowserTask();
-            webTask.URL = pp.link_Main.ToString();
+            webTask.URL = pp.link_Main;
             webTask.Show();
             
 
         }
 
         private void Girlslst_SelectionChanged(object sender, SelectionChangedEventArgs e) {
-            girlsfeed pp = ((girlsfeed)Girlslst.SelectedValue);
+            girlsfeed pp = (girlsfeed)Girlslst.SelectedValue;
             if (pp == null) return;
             Girlslst.SelectedIndex = -1;
 
             WebBrowserTask webTask = new WebBrowserTask();
-            webTask.URL = pp.linkte.ToString();
+            webTask.URL = pp.linkte;
             webTask.Show();
         }
 
         private void Guyslst_SelectionChanged(object sender, SelectionChangedEventArgs e) {
-            guysfeed1 pp = ((guysfeed1)Guyslst.SelectedValue);
+            guysfeed1 pp = (guysfeed1)Guyslst.SelectedValue;
             if (pp == null) return;
             Guyslst.SelectedIndex = -1;
 
             WebBrowserTask webTask = new WebBrowserTask();
-            webTask.URL = pp.linkte_guy.ToString();
+            webTask.URL = pp.linkte_guy;
             webTask.Show();
         }
 
         private void twtlst_SelectionChanged(object sender, SelectionChangedEventArgs e) {
-            twitterrss pp = ((twitterrss)twtlst.SelectedValue);
+            twitterrss pp = (twitterrss)twtlst.SelectedValue;
             if (pp == null) return;
             twtlst.SelectedIndex = -1;
 
             WebBrowserTask webTask = new WebBrowserTask();
-            webTask.URL = pp.twlink.ToString();
+            webTask.URL = pp.twlink;
             webTask.Show();
         }
 
