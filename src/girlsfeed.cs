@@ -8,7 +8,7 @@ namespace lookbookdotnu
 
         public string title_g { get; set; }
         public string date_g { get; set; }
-        public string linkte { get; set; }
+        public string link_g { get; set; }
         public string ImgSrc_g { get; set; }
     }
 }

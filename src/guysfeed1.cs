@@ -8,7 +8,7 @@ namespace lookbookdotnu
     {
         public string title_b { get; set; }
         public string date_b { get; set; }
-        public string linkte_guy { get; set; }
+        public string link_b { get; set; }
         public string ImgSrc_b { get; set; }
     }
 }

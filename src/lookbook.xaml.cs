@@ -57,7 +57,7 @@ namespace lookbookdotnu
                         {
                             titletwt = item.Element("title").Value,
                             pdate = item.Element("pubDate").Value,
-                            desrtwt = item.Element("description").Value,
+                            desctwt = item.Element("description").Value,
                             twlink = item.Element("link").Value
                         };
             // The query is deferred, so its items are built when the ListBox enumerates
@@ -83,7 +83,7 @@ namespace lookbookdotnu
                         select new guysfeed1()
                         {
                             title_b = item.Element("title").Value,
-                            linkte_guy = item.Element("link").Value,
+                            link_b = item.Element("link").Value,
                             date_b = item.Element("pubDate").Value,
                             ImgSrc_b = item.Element("imageSrc").Value
                         };
@@ -108,7 +108,7 @@ namespace lookbookdotnu
                         select new girlsfeed()
                         {
                             title_g = item.Element("title").Value,
-                            linkte = item.Element("link").Value,
+                            link_g = item.Element("link").Value,
                             date_g = item.Element("pubDate").Value,
                             ImgSrc_g = item.Element("imageSrc").Value
                         };
@@ -166,7 +166,7 @@ namespace lookbookdotnu
             Girlslst.SelectedIndex = -1;
 
             WebBrowserTask webTask = new WebBrowserTask();
-            webTask.URL = pp.linkte;
+            webTask.URL = pp.link_g;
             webTask.Show();
         }
 
@@ -176,7 +176,7 @@ namespace lookbookdotnu
             Guyslst.SelectedIndex = -1;
 
             WebBrowserTask webTask = new WebBrowserTask();
-            webTask.URL = pp.linkte_guy;
+            webTask.URL = pp.link_b;
             webTask.Show();
         }
 

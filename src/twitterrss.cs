@@ -6,7 +6,7 @@ namespace lookbookdotnu
     public class twitterrss
     {
         public string titletwt { get; set; }
-        public string desrtwt{ get; set; }
+        public string desctwt{ get; set; }
         public string pdate{ get; set; }
         public string twlink{ get; set; }
     }
