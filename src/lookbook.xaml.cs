@@ -148,45 +148,45 @@ namespace lookbookdotnu
             // SelectionChanged also fires when the selection is cleared. SelectedValue is then
             // null and nothing opens. The row's selection is cleared here, so that tapping it
             // again opens it again.
-            MainFeedff pp = (MainFeedff)Mainfeedlst.SelectedValue;
-            if (pp == null) return;
+            MainFeedff row = (MainFeedff)Mainfeedlst.SelectedValue;
+            if (row == null) return;
             Mainfeedlst.SelectedIndex = -1;
             
             // Opens the link in the phone's browser, which takes the user out of the app.
             WebBrowserTask webTask = new WebBrowserTask();
-            webTask.URL = pp.link_Main;
+            webTask.URL = row.link_Main;
             webTask.Show();
             
 
         }
 
         private void Girlslst_SelectionChanged(object sender, SelectionChangedEventArgs e) {
-            girlsfeed pp = (girlsfeed)Girlslst.SelectedValue;
-            if (pp == null) return;
+            girlsfeed row = (girlsfeed)Girlslst.SelectedValue;
+            if (row == null) return;
             Girlslst.SelectedIndex = -1;
 
             WebBrowserTask webTask = new WebBrowserTask();
-            webTask.URL = pp.link_g;
+            webTask.URL = row.link_g;
             webTask.Show();
         }
 
         private void Guyslst_SelectionChanged(object sender, SelectionChangedEventArgs e) {
-            guysfeed1 pp = (guysfeed1)Guyslst.SelectedValue;
-            if (pp == null) return;
+            guysfeed1 row = (guysfeed1)Guyslst.SelectedValue;
+            if (row == null) return;
             Guyslst.SelectedIndex = -1;
 
             WebBrowserTask webTask = new WebBrowserTask();
-            webTask.URL = pp.link_b;
+            webTask.URL = row.link_b;
             webTask.Show();
         }
 
         private void twtlst_SelectionChanged(object sender, SelectionChangedEventArgs e) {
-            twitterrss pp = (twitterrss)twtlst.SelectedValue;
-            if (pp == null) return;
+            twitterrss row = (twitterrss)twtlst.SelectedValue;
+            if (row == null) return;
             twtlst.SelectedIndex = -1;
 
             WebBrowserTask webTask = new WebBrowserTask();
-            webTask.URL = pp.twlink;
+            webTask.URL = row.twlink;
             webTask.Show();
         }
 
