@@ -39,15 +39,10 @@ namespace lookbookdotnu
                 return;
             }
 
-            // XElement.Parse throws on text that is not well-formed XML, such as an HTML error
-            // page; that error is shown the same way and the list stays as it was.
-            XElement doc1;
-            try {
-                doc1 = XElement.Parse(e.Result);
-            } catch (System.Xml.XmlException ex) {
-                MessageBox.Show(ex.Message);
-                return;
-            }
+            // Text that is not well-formed XML, such as an HTML error page, is shown the same way
+            // and the list stays as it was.
+            XElement doc1 = ParseOrShowError(e.Result);
+            if (doc1 == null) return;
 
             // Walks channel/item as laid out in RSS 2.0. Each item must carry title, pubDate,
             // description and link, because Element returns null for a missing child and reading
@@ -70,13 +65,8 @@ namespace lookbookdotnu
                 return;
             }
 
-            XElement doc1;
-            try {
-                doc1 = XElement.Parse(e.Result);
-            } catch (System.Xml.XmlException ex) {
-                MessageBox.Show(ex.Message);
-                return;
-            }
+            XElement doc1 = ParseOrShowError(e.Result);
+            if (doc1 == null) return;
 
             // Same shape as the twitter handler, but every item here also needs an imageSrc child.
             var query = from item in doc1.Descendants("channel").Descendants("item")
@@ -95,13 +85,8 @@ namespace lookbookdotnu
                 return;
             }
 
-            XElement doc1;
-            try {
-                doc1 = XElement.Parse(e.Result);
-            } catch (System.Xml.XmlException ex) {
-                MessageBox.Show(ex.Message);
-                return;
-            }
+            XElement doc1 = ParseOrShowError(e.Result);
+            if (doc1 == null) return;
 
             // Same rules as the guys handler: title, link, pubDate and imageSrc are all required.
             var query = from item in doc1.Descendants("channel").Descendants("item")
@@ -120,13 +105,8 @@ namespace lookbookdotnu
                 return;
             }
 
-            XElement doc1;
-            try {
-                doc1 = XElement.Parse(e.Result);
-            } catch (System.Xml.XmlException ex) {
-                MessageBox.Show(ex.Message);
-                return;
-            }
+            XElement doc1 = ParseOrShowError(e.Result);
+            if (doc1 == null) return;
 
             // Same rules as the guys handler: title, link, pubDate and imageSrc are all required.
             var query = from item in doc1.Descendants("channel").Descendants("item")
@@ -139,6 +119,19 @@ namespace lookbookdotnu
               Mainfeedlst.ItemsSource = query;
         }
        
+        /// <summary>
+        /// XElement.Parse throws on text that is not well-formed XML; its message is shown and null
+        /// returned instead.
+        /// </summary>
+        private static XElement ParseOrShowError(string text) {
+            try {
+                return XElement.Parse(text);
+            } catch (System.Xml.XmlException ex) {
+                MessageBox.Show(ex.Message);
+                return null;
+            }
+        }
+
         private void Image_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
 
